@@ -208,11 +208,11 @@ namespace StackSizes
         }
 
         /// <summary>
-        /// Adds to the dictionary without clearing it first, so entries loaded for an earlier world
-        /// stay in memory.
+        /// Starts from an empty dictionary, so no entries of an earlier world stay in memory.
         /// </summary>
         public static void LoadData(string worldName)
         {
+            SharedState.stackSizes.Clear();
             string filePath = dataFolder + "/" + worldName + "/stackSizes.txt";
 
             if (File.Exists(filePath))

@@ -118,5 +118,13 @@ namespace StackSizes.Tests
             var sizes = Sizes("load lines", "aim 81", "aim 82", "aim 83");
             Assert.Equal(new[] { "inserter 81 max stack size 30", "inserter 82 max stack size 10", "inserter 83 max stack size 10" }, sizes);
         }
+
+        [Fact]
+        public void LoadingAWorldDropsTheSizesOfTheWorldBefore()
+        {
+            var sizes = Sizes("load first", "aim 91", "scroll 0.1 ctrl", "load second", "aim 91", "save");
+            Assert.Equal("inserter 91 max stack size 10", sizes.Last());
+            Assert.DoesNotContain(File.ReadAllLines(SizesFile("second")), line => line.StartsWith("91|"));
+        }
     }
 }
