@@ -15,6 +15,7 @@ namespace StackSizesGUI
     {
         public static string stackSizeLimit = "";
         public static Texture2D backgroundImage;
+        private static Texture2D textFieldBackground;
 
         public static float xOffset => 200f;
         /// <summary>
@@ -38,7 +39,7 @@ namespace StackSizesGUI
             {
                 fontSize = 16,
                 alignment = TextAnchor.MiddleLeft,
-                normal = { textColor = Color.white, background = CreateTransparentTexture() },
+                normal = { textColor = Color.white, background = textFieldBackground ??= CreateTransparentTexture() },
                 border = new RectOffset(0, 0, 0, 0),
                 margin = new RectOffset(0, 0, 0, 0),
                 padding = new RectOffset(5, 5, 14, 3)

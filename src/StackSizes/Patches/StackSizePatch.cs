@@ -26,16 +26,20 @@ namespace StackSizes.Patches
                     if (instanceId == SharedState.InserterID)
                     {
                         // Shows the saved size, or the game's value if none is saved, so the box
-                        // always starts from what the inserter uses now.
-                        StackSizesGUI.StackSizesGUI.stackSizeLimit = SharedState.stackSizes.ContainsKey(instanceId) ? SharedState.stackSizes[instanceId].ToString() : __result.ToString();
+                        // starts from what the inserter uses now and keeps typed text while shown.
+                        if (!SharedState.shouldShow || SharedState.CurrentSelectedInserterID != instanceId)
+                        {
+                            StackSizesGUI.StackSizesGUI.stackSizeLimit = SharedState.stackSizes.ContainsKey(instanceId) ? SharedState.stackSizes[instanceId].ToString() : __result.ToString();
+                        }
+                        SharedState.CurrentSelectedInserterID = instanceId;
                         // Set from inside a property getter, so the box appears only once the game
                         // has read this inserter's max stack size.
                         SharedState.shouldShow = true;
 
                     }
-                    else
+                    else if (SharedState.CurrentSelectedInserterID == instanceId)
                     {
-                        // Hide data if inserter is not hit
+                        // Hide data if the inserter that showed it is no longer hit
                         SharedState.shouldShow = false;
 
                     }
