@@ -49,7 +49,7 @@ namespace StackSizes
         }
     }
 
-    [BepInPlugin("com.veldabex.StackSizes", "StackSizes", "1.0.0")]
+    [BepInPlugin(MyGUID, PluginName, VersionString)]
     public class StackSizesPlugin : BaseUnityPlugin
 
     {
