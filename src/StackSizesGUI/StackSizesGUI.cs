@@ -21,7 +21,7 @@ namespace StackSizesGUI
         /// <summary>
         /// Vertical centre of the screen; the box is centred on this point and on xPos.
         /// </summary>
-        public static float yOffset => Screen.height / 2f;
+        public static float yPos => Screen.height / 2f;
 
         public static float xPos => (Screen.width / 2f) + xOffset;
 
@@ -56,7 +56,7 @@ namespace StackSizesGUI
             // Calculate GUI position
             Rect rect = new Rect(
                 xPos - backgroundImage.width / 2,
-                yOffset - backgroundImage.height / 2,
+                yPos - backgroundImage.height / 2,
                 backgroundImage.width,
                 backgroundImage.height
             );
