@@ -2,7 +2,6 @@ using BepInEx.Logging;
 using System;
 using System.Collections.Generic;
 using System.Reflection;
-using System.Security.Policy;
 using UnityEngine;
 
 namespace StackSizesGUI
